@@ -1,0 +1,11 @@
+namespace CommonTools
+{
+    public interface IProgress
+    {
+        void Reset(int maxValue);
+
+        void Step();
+
+        void Step(int value);
+    }
+}
