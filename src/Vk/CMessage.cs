@@ -9,17 +9,12 @@ namespace Vk
 {
     public class CMessage
     {
-        public long Id { get; set; }
-
         public DateTime Date { get; set; }
 
         public bool IsOut { get; set; }
 
         public string Text { get; set; }
 
-        /// <summary>
-        /// The URL of each photo's largest size, by "owner_id"_"id"
-        /// </summary>
         public Dictionary<string, string> Photos { get; set; }
 
         public static async Task<List<long>> GetInterlocutorsIDs()
@@ -44,7 +39,6 @@ namespace Vk
             JToken response = await CProfile.Request("messages.getHistory", $"user_id={userId}&offset={offset}&count={count}&rev={(isChronologicalOrder ? 1 : 0)}");
             return response["items"].Select(m => new CMessage
             {
-                Id = (long)m["id"],
                 Date = DateTimeOffset.FromUnixTimeSeconds((long)m["date"]).LocalDateTime,
                 IsOut = (int)m["out"] == 1,
                 Text = (string)m["text"],

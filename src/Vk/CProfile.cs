@@ -22,7 +22,7 @@ namespace Vk
             {
                 User = (await Request("users.get", ""))[0].ToObject<CUser>();
             }
-            catch (Exception)
+            catch
             {
                 User = null;
             }
