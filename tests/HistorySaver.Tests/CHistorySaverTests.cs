@@ -27,17 +27,17 @@ public class CHistorySaverTests : IProgress
         Environment.SetEnvironmentVariable("VK_API_URL", $"http://127.0.0.1:{port}/method/");
     }
 
-    public void Reset(int maxValue)
+    void IProgress.Reset(int maxValue)
     {
         mMaxValue = maxValue;
     }
 
-    public void Step()
+    void IProgress.Step()
     {
         mValue++;
     }
 
-    public void Step(int value)
+    void IProgress.Step(int value)
     {
         mValue += value;
     }
