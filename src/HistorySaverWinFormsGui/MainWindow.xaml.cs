@@ -103,9 +103,15 @@ namespace HistorySaverWinFormsGui
             EndDownloading();
         }
 
-        private void buttonDownloadAll_Click(object sender, RoutedEventArgs e)
+        private async void buttonDownloadAll_Click(object sender, RoutedEventArgs e)
         {
+            PreDownloading();
 
+            mHistorySaver.Progress = new CProgress(progressBar);
+
+            await StartDownloading(listViewDialogs.Items);
+
+            EndDownloading();
         }
 
         private void checkBoxOrder_Checked(object sender, RoutedEventArgs e)

@@ -1,0 +1,9 @@
+using System;
+
+namespace WpfControls
+{
+    public class LoginEventArgs : EventArgs
+    {
+        public string AccesToken { get; set; }
+    }
+}
