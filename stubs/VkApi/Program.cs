@@ -44,7 +44,7 @@ public static class CVkApiServer
         switch (request.Url.Segments.Last())
         {
             case "users.get":
-                var ids = query["user_ids"]?.Split(',').Select(long.Parse) ?? [me];
+                var ids = (query["user_ids"] is [_, ..] list ? list : $"{me}").Split(',').Select(long.Parse);
                 return new { response = ids.SelectMany(id => mData["users"].AsArray().Where(u => (long)u["id"] == id)) };
             case "messages.getHistory":
                 items = messages.Where(m => peer(m) == long.Parse(query["user_id"])).Select(m => new
