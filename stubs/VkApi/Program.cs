@@ -1,4 +1,4 @@
-// A stand-in for the VK API server: answers computed from data.json, a blank image at photo URLs.
+// A stand-in for the VK API server, its answers computed from data.json.
 using System.Net;
 using System.Text.Json;
 using System.Text.Json.Nodes;
