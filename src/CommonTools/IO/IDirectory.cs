@@ -4,10 +4,10 @@ namespace CommonTools.IO
     {
         string Name { get; }
 
-        IFile CreateFile(string Name);
+        IFile CreateFile(string name);
 
-        IFile GetFile(string Name);
+        IFile GetFile(string name);
 
-        IDirectory CreateSubDirectory(string Name);
+        IDirectory CreateSubDirectory(string name);
     }
 }

@@ -26,19 +26,19 @@ namespace HistorySaverWpfGui.IO
             }
         }
 
-        public IFile CreateFile(string Name)
+        public IFile CreateFile(string name)
         {
-            return new CFile(mDirectory.FullName + "/" + Name);
+            return new CFile(mDirectory.FullName + "/" + name);
         }
 
-        public IFile GetFile(string Name)
+        public IFile GetFile(string name)
         {
-            return new CFile(mDirectory.FullName + "/" + Name);
+            return new CFile(mDirectory.FullName + "/" + name);
         }
 
-        public IDirectory CreateSubDirectory(string Name)
+        public IDirectory CreateSubDirectory(string name)
         {
-            return new CDirectory(mDirectory.CreateSubdirectory(Name));
+            return new CDirectory(mDirectory.CreateSubdirectory(name));
         }
     }
 }
