@@ -34,7 +34,7 @@ namespace HistorySaverWinFormsGui
             wndLogin.ShowDialog();
 
             mHistorySaver.ImageDirectoryName = "img";
-            mHistorySaver.Storage = new HistorySaverWpfGui.IO.CStorage();
+            mHistorySaver.Storage = new CStorage();
             mHistorySaver.Downloaded += MHistorySaver_Downloaded;
         }
 
@@ -55,12 +55,11 @@ namespace HistorySaverWinFormsGui
 
         private async Task StartDownloading(IList users)
         {
-            foreach (object user in users)
+            foreach (CUser user in users)
             {
-                CUser cUser = user as CUser;
-                mHistorySaver.TargetDirectory = new CDirectory(Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal)).CreateSubdirectory("VK History Saver").CreateSubdirectory(cUser.ToString()));
+                mHistorySaver.TargetDirectory = new CDirectory(Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal)).CreateSubdirectory("VK History Saver").CreateSubdirectory(user.ToString()));
                 
-                await mHistorySaver.DownloadHistory(cUser);
+                await mHistorySaver.DownloadHistory(user);
             }
         }
 
@@ -95,10 +94,9 @@ namespace HistorySaverWinFormsGui
         {
             PreDownloading();
 
-            var selectedUsers = listViewDialogs.SelectedItems;
             mHistorySaver.Progress = new CProgress(progressBar);
 
-            await StartDownloading(selectedUsers);
+            await StartDownloading(listViewDialogs.SelectedItems);
 
             EndDownloading();
         }
